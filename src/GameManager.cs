@@ -89,6 +89,9 @@ public class GameManager : MonoBehaviour
 
     void GenerateGame()
     {
+        // The shared turns go back to 0 before the Npcs are made; a last run left them at its end.
+        Booth.currTime = 0;
+        Npc.currTime = 0;
         createPlayer();
         //create the npcs, the last one infected
         for (int i = 0; i < NumberOfPeople - 1; i++)
@@ -138,8 +141,8 @@ public class GameManager : MonoBehaviour
 
     public bool stepForward()
     {
-        // Allows currentTimeStep to reach numberOfTurns, which is one past the last array index.
-        if (currentTimeStep < numberOfTurns)
+        // Stops at numberOfTurns - 1, the last index of every per-turn array.
+        if (currentTimeStep < numberOfTurns - 1)
         {
             currentTimeStep++;
             Booth.currTime++;
@@ -195,10 +198,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void GoToEnd()
     {
-        // Every step goes through stepForward so each turn's infection still runs.
-        for (int i = currentTimeStep; i < numberOfTurns; i++)
+        // The booths' Invoked calculation would come after the scene load, so each skipped turn's
+        // infection is worked out as it is stepped.
+        for (int i = currentTimeStep; i < numberOfTurns - 1; i++)
         {
             stepForward();
+            god.BroadcastMessage("CalcInfection");
         }
         int totalNpcs = npcs.Count;
         // Counts the Npcs healthy on the final turn; with 50 turns that is Infected[49].

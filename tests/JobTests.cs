@@ -23,7 +23,7 @@ public class JobTests
 
     internal static Booth NearestBooth(Component visitor) => Object.FindObjectsOfType<Booth>().OrderBy(b => Vector3.Distance(b.transform.position, visitor.transform.position)).First();
 
-    static Vector3 Standing(Booth booth) => booth.transform.position + new Vector3(0, 1.5f, 0);
+    internal static Vector3 Standing(Booth booth) => booth.transform.position + new Vector3(0, 1.5f, 0);
 
     [Fact]
     public void StartLoadsTheGameAndTheStoreSurvives()
