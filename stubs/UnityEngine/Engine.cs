@@ -125,7 +125,7 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<GameObject> Active() => objects.Where(g => g.activeInHierarchy).ToList();
+        internal static IEnumerable<GameObject> Active() => objects.Where(g => g.activeInHierarchy);
 
         internal static void Invoke(MonoBehaviour owner, string methodName, float time) => invokes.Add((owner, methodName, Time.time + time));
 
