@@ -198,8 +198,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void GoToEnd()
     {
-        // The booths' Invoked calculation would come after the scene load, so each skipped turn's
-        // infection is worked out as it is stepped.
+        // The booths' Invoked calculation would come after the scene load, so the current turn's
+        // infection, if still pending, and each skipped turn's are worked out here.
+        god.BroadcastMessage("CalcInfection");
         for (int i = currentTimeStep; i < numberOfTurns - 1; i++)
         {
             stepForward();

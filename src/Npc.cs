@@ -55,9 +55,9 @@ public class Npc : MonoBehaviour
         // Tag as NPC
         gameObject.tag = "Npc";
 
-        // Start rolls this again after InitNpc, so the DTK pattern made in InitNpc can differ from
-        // this period.
-        kissPeriod = rand.Next(1, 5);
+        // An Npc made by InitNpc keeps the period its DTK pattern was made from.
+        if (!_playerInit)
+            kissPeriod = rand.Next(1, 5);
     }
 
     public void InitNpc(string Name, string Bio, bool IsInfected, int PathLength, Booth EnterPoint, Sprite bioImage)

@@ -82,10 +82,12 @@ public class Player : MonoBehaviour
 
     public void Vaccinate(Npc target)
     {
-        target.ReceiveVaccine();
-
-        // No check; the count can drop below zero.
-        _vaccineCount--;
+        // Vaccinates no one once the single vaccine is used.
+        if (_vaccineCount > 0)
+        {
+            target.ReceiveVaccine();
+            _vaccineCount--;
+        }
     }
 
     /// <summary>

@@ -195,6 +195,8 @@ public class JobTests
         sick.Contract(false);
         Assert.DoesNotContain(true, sick.Infected);
         Assert.Equal(0, sick.infectionChance);
+        player.Vaccinate(gm.npcs[0]);
+        Assert.NotEqual(0, gm.npcs[0].infectionChance);
 
         Assert.All(gm.npcs.Take(3), n => Assert.True(player.FlagNPC(n)));
         Assert.False(player.FlagNPC(gm.npcs[3]));
