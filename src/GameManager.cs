@@ -107,7 +107,7 @@ public class GameManager : MonoBehaviour
             booth.transform.parent = god.transform;
             // Booths are put under god so BroadcastMessage reaches BoothStepForward and
             // BoothStepBack.
-            booth.GetComponent<Booth>().InitBooth(numberOfTurns);
+            booth.InitBooth(numberOfTurns);
         }
     }
 

@@ -133,7 +133,7 @@ public class Player : MonoBehaviour
         for (int i = 0; i < numberOfSteps; i++)
         {
 
-            float increment = (float)i / (float)numberOfSteps;
+            float increment = (float)i / numberOfSteps;
             gameObject.transform.position = Vector3.Lerp(startPos, endPos, increment);
 
             yield return new WaitForEndOfFrame();

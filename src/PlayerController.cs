@@ -153,7 +153,7 @@ public class PlayerController : MonoBehaviour
         // Moves only if the game had a turn left.
         if (gm.stepForward())
         {
-            playerScript.move(newBooth.GetComponent<Booth>());
+            playerScript.move(newBooth);
         }
     }
     public void RevertCharacter()
