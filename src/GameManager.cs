@@ -206,7 +206,6 @@ public class GameManager : MonoBehaviour
             stepForward();
             god.BroadcastMessage("CalcInfection");
         }
-        int totalNpcs = npcs.Count;
         // Counts the Npcs healthy on the final turn; with 50 turns that is Infected[49].
         int notSick = npcs.FindAll(s => s.Infected[numberOfTurns-1] == false).Count;
         im.UpdateScore(notSick);

@@ -256,9 +256,6 @@ public class Npc : MonoBehaviour
         Vector3 startPos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
         int numberOfSteps = 200;
 
-        float startTime = Time.time;
-        float journeyLength = Vector3.Distance(startPos, endPos);
-
         _animator.Play("Walk");
         
         // Turns the sprite toward the direction of travel; rotation.y is a quaternion part, 0 or 1
@@ -289,7 +286,6 @@ public class Npc : MonoBehaviour
         //Movement has finished - chance to pick up kisstrual suite
         foreach (var _npc in _path[currTime].npcs)
         {
-            var distance = Vector3.Distance(_locInNode[currTime], _npc._locInNode[currTime]);
             // Kisses the first other Npc at the same booth, and only on a kiss turn; distance is
             // not checked.
             if (_path[currTime] == _npc._path[currTime]

@@ -113,9 +113,6 @@ public class Player : MonoBehaviour
         // 240 frames per move; PlayerController ignores clicks while isMoving is true.
         int numberOfSteps = 240;
 
-        float startTime = Time.time;
-        float journeyLength = Vector3.Distance(startPos, endPos);
-
         _animator.Play("Walk");
 
 
