@@ -13,7 +13,7 @@ public class RuleTests
     Npc Healthy(int index)
     {
         Npc npc = gm.npcs[index];
-        npc.Infected = new bool[50];
+        npc.Infected = new bool[gm.numberOfTurns];
         npc.infectionChance = 1;
         return npc;
     }
@@ -91,7 +91,7 @@ public class RuleTests
         }
         for (int i = 0; i < gm.npcs.Count; i++)
         {
-            Healthy(i).DTK = new bool[50];
+            Healthy(i).DTK = new bool[gm.numberOfTurns];
         }
         kisser.Infected[1] = kisser.DTK[1] = true;
 
